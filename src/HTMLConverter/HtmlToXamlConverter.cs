@@ -30,10 +30,7 @@ namespace HTMLConverter
             { "li", "ListItem" }, { "table", "Table" }, { "thead", "TableRowGroup" }, { "tbody", "TableRowGroup" },
             { "tfoot", "TableRowGroup" }, { "tr", "TableRow" }, { "td", "TableCell" }, { "th", "TableCell FontWeight=Bold" },
             { "b", "Bold" }, { "strong", "Bold" }, { "i", "Italic" }, { "em", "Italic" }, { "u", "Underline" },
-            { "a", "Hyperlink" }, { "br", "LineBreak" }, { "span", "Span" }, { "h1", "Paragraph FontWeight=Bold FontSize=24" },
-            { "h2", "Paragraph FontWeight=Bold FontSize=20" }, { "h3", "Paragraph FontWeight=Bold FontSize=17" },
-            { "h4", "Paragraph FontWeight=Bold FontSize=15" }, { "h5", "Paragraph FontWeight=Bold FontSize=13" },
-            { "h6", "Paragraph FontWeight=Bold FontSize=11" }
+            { "a", "Hyperlink" }, { "br", "LineBreak" }, { "span", "Span" }
         };
 
         public static string ConvertHtmlToXaml(string htmlString, bool asFlowDocument)
@@ -45,28 +42,21 @@ namespace HTMLConverter
             {
                 if (lexer.TokenType == Text)
                 {
-                    AddText(open, lexer.Value);
+                    // White space folds as a browser shows it; none starts a paragraph.
+                    var text = Regex.Replace(lexer.Value, "[ \t\r\n\f]+", " ");
+                    var top = open.Peek();
+                    text = Children(top.Name.LocalName) != Inlines || top.Name.LocalName == "Paragraph" && !top.HasElements ? text.TrimStart(' ') : text;
+                    if (text.Length > 0)
+                    {
+                        Add(open, new XElement(_xaml + "Run", new XAttribute("Text", WebUtility.HtmlDecode(text))));
+                    }
                 }
-                else if (lexer.TokenType == OpeningTagStart || lexer.TokenType == ClosingTagStart)
+                else if (lexer.TokenType <= ClosingTagStart)
                 {
                     AddTag(open, lexer);
                 }
             }
             return open.Last().ToString(SaveOptions.DisableFormatting);
-        }
-
-        static void AddText(Stack<XElement> open, string text)
-        {
-            text = Regex.Replace(text, "[ \t\r\n\f]+", " ");
-            var top = open.Peek();
-            if (Children(top.Name.LocalName) != Inlines || top.Name.LocalName == "Paragraph" && !top.HasElements)
-            {
-                text = text.TrimStart(' ');
-            }
-            if (text.Length > 0)
-            {
-                Add(open, new XElement(_xaml + "Run", new XAttribute("Text", WebUtility.HtmlDecode(text))));
-            }
         }
 
         static void AddTag(Stack<XElement> open, HtmlLexicalAnalyzer lexer)
@@ -91,9 +81,9 @@ namespace HTMLConverter
             {
                 lexer.SkipRawText(tag);
             }
-            else if (_tags.TryGetValue(tag, out xaml))
+            else if (_tags.TryGetValue(tag, out xaml) || Regex.IsMatch(tag, "^h[1-6]$"))
             {
-                var parts = xaml.Split(' ', '=');
+                var parts = (xaml ?? "Paragraph FontWeight=Bold FontSize=" + (26 - 2 * (tag[1] - '0'))).Split(' ', '=');
                 var element = new XElement(_xaml + parts[0]);
                 for (var i = 1; i < parts.Length; i += 2)
                 {
@@ -110,24 +100,26 @@ namespace HTMLConverter
         }
 
         /// <summary>
-        /// Adds the element where xaml allows it: first ends the paragraph and inline elements
-        /// that can't hold it, as a browser ends an open p, and makes the parents it lacks.
+        /// Adds the element where xaml allows it: ends the paragraph or inline elements that can't
+        /// hold it, as a browser ends an open p, and makes the parents it lacks.
         /// </summary>
         static void Add(Stack<XElement> open, XElement element)
         {
             var name = element.Name.LocalName;
             for (var top = open.Peek().Name.LocalName; !Children(top).Contains(" " + name + " "); top = open.Peek().Name.LocalName)
             {
-                // A list item or table part ends the one of its kind, or the deeper part, left open.
+                // A list item or table part also ends the one of its kind, or a deeper part, left open.
                 if (Children(top) == Inlines || top == name && name == "ListItem" || Rank(name) >= 0 && Rank(top) >= Rank(name))
                 {
                     open.Pop();
-                    continue;
                 }
-                var parent = Children(top) != Blocks ? Children(top).Trim()
-                    : Inlines.Contains(" " + name + " ") ? "Paragraph" : name == "ListItem" ? "List" : "Table";
-                open.Peek().Add(new XElement(_xaml + parent));
-                open.Push((XElement)open.Peek().LastNode);
+                else
+                {
+                    var parent = new XElement(_xaml + (Children(top) != Blocks ? Children(top).Trim()
+                        : Inlines.Contains(" " + name + " ") ? "Paragraph" : name == "ListItem" ? "List" : "Table"));
+                    open.Peek().Add(parent);
+                    open.Push(parent);
+                }
             }
             open.Peek().Add(element);
         }
