@@ -12,8 +12,8 @@ namespace HTMLConverter
         // Each group is named after the token it gives; a < that starts no tag is text.
         static readonly Regex _outsideTag = new Regex(@"\G(?:(?<Comment><!--.*?(?:-->|$)|<[!?][^>]*>?)|(?<ClosingTagStart></)(?=[a-zA-Z])"
             + @"|(?<OpeningTagStart><)(?=[a-zA-Z])|(?<Text>(?:[^<]|<(?![a-zA-Z!?]|/[a-zA-Z]))+))", RegexOptions.Singleline);
-        static readonly Regex _inTag = new Regex(@"\G\s*(?:(?<TagEnd>>)|(?<EmptyTagEnd>/>)|(?<EqualSign>=)|(?<Name>[^\s=>/]+|/))");
-        static readonly Regex _value = new Regex(@"\G\s*(?:""(?<Atom>[^""]*)""?|'(?<Atom>[^']*)'?|(?<Atom>[^\s>]*))");
+        static readonly Regex _inTag = new Regex(@"\G\s*(?:(?<TagEnd>>)|(?<EmptyTagEnd>/>)|(?<EqualSign>=)"
+            + @"|(?<==\s*)(?:""(?<Atom>[^""]*)""?|'(?<Atom>[^']*)'?|(?<Atom>[^\s>]+))|(?<Name>[^\s=>/]+|/))");
 
         readonly string _input;
         int _position;
@@ -26,15 +26,13 @@ namespace HTMLConverter
 
         internal HtmlTokenType TokenType { get; private set; }
 
-        /// <summary>
-        /// The token's text: a name lower-cased, an atom without its quotes.
-        /// </summary>
+        // A name comes lower-cased, an atom without its quotes.
         internal string Value { get; private set; }
 
         internal void GetNextToken()
         {
-            var inTag = TokenType <= ClosingTagStart || TokenType == Name || TokenType == Atom;
-            var match = (TokenType == EqualSign ? _value : inTag ? _inTag : _outsideTag).Match(_input, _position);
+            var inTag = TokenType < TagEnd || TokenType > EmptyTagEnd && TokenType < Text;
+            var match = (inTag ? _inTag : _outsideTag).Match(_input, _position);
             _position += match.Length;
             TokenType = EOF;
             foreach (HtmlTokenType tokenType in Enum.GetValues(typeof(HtmlTokenType)))
@@ -48,9 +46,7 @@ namespace HTMLConverter
             Value = TokenType == Name ? Value.ToLowerInvariant() : Value;
         }
 
-        /// <summary>
-        /// Moves past the raw text of a script, style or title, up to its end tag.
-        /// </summary>
+        // Moves past the raw text of a script, style or title, up to its end tag.
         internal void SkipRawText(string name)
         {
             var end = _input.IndexOf("</" + name, _position, StringComparison.OrdinalIgnoreCase);

@@ -12,26 +12,13 @@ namespace HTMLConverter
     /// </summary>
     public static class HtmlToXamlConverter
     {
-        const string Blocks = " Paragraph Section List Table ";
-        const string Inlines = " Run Span Bold Italic Underline Hyperlink LineBreak ";
+        // The xaml of each html tag but h1 to h6; other tags give their content alone.
+        const string Tags = "|p:Paragraph|div:Section|ul:List MarkerStyle='Disc'|ol:List MarkerStyle='Decimal'|li:ListItem|table:Table"
+            + "|thead:TableRowGroup|tbody:TableRowGroup|tfoot:TableRowGroup|tr:TableRow|td:TableCell|th:TableCell FontWeight='Bold'"
+            + "|b:Bold|strong:Bold|i:Italic|em:Italic|u:Underline|a:Hyperlink|br:LineBreak|span:Span|";
+
+        static readonly string[] Parts = { "ListItem", "TableRowGroup", "TableRow", "TableCell" };
         static readonly XNamespace _xaml = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
-
-        // What each xaml element may hold; the others hold inlines.
-        static readonly Dictionary<string, string> _children = new Dictionary<string, string>
-        {
-            { "FlowDocument", Blocks }, { "Section", Blocks }, { "ListItem", Blocks }, { "TableCell", Blocks },
-            { "List", " ListItem " }, { "Table", " TableRowGroup " }, { "TableRowGroup", " TableRow " }, { "TableRow", " TableCell " }
-        };
-
-        // The xaml element and attributes of each html tag; other tags give only their content.
-        static readonly Dictionary<string, string> _tags = new Dictionary<string, string>
-        {
-            { "p", "Paragraph" }, { "div", "Section" }, { "ul", "List MarkerStyle=Disc" }, { "ol", "List MarkerStyle=Decimal" },
-            { "li", "ListItem" }, { "table", "Table" }, { "thead", "TableRowGroup" }, { "tbody", "TableRowGroup" },
-            { "tfoot", "TableRowGroup" }, { "tr", "TableRow" }, { "td", "TableCell" }, { "th", "TableCell FontWeight=Bold" },
-            { "b", "Bold" }, { "strong", "Bold" }, { "i", "Italic" }, { "em", "Italic" }, { "u", "Underline" },
-            { "a", "Hyperlink" }, { "br", "LineBreak" }, { "span", "Span" }
-        };
 
         public static string ConvertHtmlToXaml(string htmlString, bool asFlowDocument)
         {
@@ -40,12 +27,12 @@ namespace HTMLConverter
             var lexer = new HtmlLexicalAnalyzer(htmlString);
             for (lexer.GetNextToken(); lexer.TokenType != EOF; lexer.GetNextToken())
             {
+                var top = open.Peek();
                 if (lexer.TokenType == Text)
                 {
-                    // White space folds as a browser shows it; none starts a paragraph.
+                    // White space folds as a browser shows it and starts no paragraph.
                     var text = Regex.Replace(lexer.Value, "[ \t\r\n\f]+", " ");
-                    var top = open.Peek();
-                    text = Children(top.Name.LocalName) != Inlines || top.Name.LocalName == "Paragraph" && !top.HasElements ? text.TrimStart(' ') : text;
+                    text = !Holds(top.Name.LocalName, "Run") || top.Name.LocalName == "Paragraph" && !top.HasElements ? text.TrimStart(' ') : text;
                     if (text.Length > 0)
                     {
                         Add(open, new XElement(_xaml + "Run", new XAttribute("Text", WebUtility.HtmlDecode(text))));
@@ -63,7 +50,7 @@ namespace HTMLConverter
         {
             var closing = lexer.TokenType == ClosingTagStart;
             lexer.GetNextToken();
-            string tag = lexer.Value, attribute = null, href = null, xaml;
+            string tag = lexer.Value, attribute = null, href = null;
             while (lexer.TokenType != TagEnd && lexer.TokenType != EmptyTagEnd && lexer.TokenType != EOF)
             {
                 lexer.GetNextToken();
@@ -71,24 +58,22 @@ namespace HTMLConverter
                 href = lexer.TokenType == Atom && attribute == "href" ? WebUtility.HtmlDecode(lexer.Value) : href;
             }
 
+            var xaml = Regex.IsMatch(tag, "^h[1-6]$") ? "Paragraph FontWeight='Bold' FontSize='" + (26 - 2 * (tag[1] - '0')) + "'"
+                : Regex.Match(Tags, "\\|" + Regex.Escape(tag) + ":([^|]+)").Groups[1].Value;
             if (closing)
             {
-                // Closes what is still open inside the element; with none open, it is ignored.
+                // Closes what is open inside the element; a stray end tag is ignored.
                 var element = open.FirstOrDefault(e => e.Annotation<string>() == tag);
                 while (element != null && open.Pop() != element) { }
             }
-            else if (lexer.TokenType == TagEnd && (tag == "script" || tag == "style" || tag == "title"))
+            else if (lexer.TokenType == TagEnd && Regex.IsMatch(tag, "^(script|style|title)$"))
             {
                 lexer.SkipRawText(tag);
             }
-            else if (_tags.TryGetValue(tag, out xaml) || Regex.IsMatch(tag, "^h[1-6]$"))
+            else if (xaml != "")
             {
-                var parts = (xaml ?? "Paragraph FontWeight=Bold FontSize=" + (26 - 2 * (tag[1] - '0'))).Split(' ', '=');
-                var element = new XElement(_xaml + parts[0]);
-                for (var i = 1; i < parts.Length; i += 2)
-                {
-                    element.SetAttributeValue(parts[i], parts[i + 1]);
-                }
+                var element = XElement.Parse("<" + xaml + "/>");
+                element.Name = _xaml + element.Name.LocalName;
                 element.SetAttributeValue("NavigateUri", tag == "a" ? href : null);
                 Add(open, element);
                 if (lexer.TokenType == TagEnd && tag != "br")
@@ -99,40 +84,31 @@ namespace HTMLConverter
             }
         }
 
-        /// <summary>
-        /// Adds the element where xaml allows it: ends the paragraph or inline elements that can't
-        /// hold it, as a browser ends an open p, and makes the parents it lacks.
-        /// </summary>
-        static void Add(Stack<XElement> open, XElement element)
+        // Ends the paragraph or inline elements that can't hold the element, as a browser ends an
+        // open p, and a list item or table part left open; else makes the parent it lacks.
+        static XElement Add(Stack<XElement> open, XElement element)
         {
             var name = element.Name.LocalName;
-            for (var top = open.Peek().Name.LocalName; !Children(top).Contains(" " + name + " "); top = open.Peek().Name.LocalName)
+            for (var top = open.Peek().Name.LocalName; !Holds(top, name); top = open.Peek().Name.LocalName)
             {
-                // A list item or table part also ends the one of its kind, or a deeper part, left open.
-                if (Children(top) == Inlines || top == name && name == "ListItem" || Rank(name) >= 0 && Rank(top) >= Rank(name))
+                if (Holds(top, "Run") || Parts.Contains(name) && open.Any(e => Holds(e.Name.LocalName, name)))
                 {
                     open.Pop();
+                    continue;
                 }
-                else
-                {
-                    var parent = new XElement(_xaml + (Children(top) != Blocks ? Children(top).Trim()
-                        : Inlines.Contains(" " + name + " ") ? "Paragraph" : name == "ListItem" ? "List" : "Table"));
-                    open.Peek().Add(parent);
-                    open.Push(parent);
-                }
+                var parent = !Holds(top, "Paragraph") ? Parts.First(part => Holds(top, part))
+                    : Holds("Paragraph", name) ? "Paragraph" : name == "ListItem" ? "List" : "Table";
+                open.Push(Add(open, new XElement(_xaml + parent)));
             }
             open.Peek().Add(element);
+            return element;
         }
 
-        static string Children(string name)
+        static bool Holds(string parent, string child)
         {
-            string children;
-            return _children.TryGetValue(name, out children) ? children : Inlines;
-        }
-
-        static int Rank(string name)
-        {
-            return " TableRowGroup TableRow TableCell ".IndexOf(" " + name + " ");
+            return Regex.IsMatch(parent + ">" + child, "^(FlowDocument|Section|ListItem|TableCell)>(Paragraph|Section|List|Table)$"
+                + "|^(Paragraph|Span|Bold|Italic|Underline|Hyperlink)>(Run|Span|Bold|Italic|Underline|Hyperlink|LineBreak)$"
+                + "|^(List>ListItem|Table(>TableRowGroup|RowGroup>TableRow|Row>TableCell))$");
         }
     }
 }

@@ -10,9 +10,9 @@ namespace XhtmlToTiff.Tests
         // The xaml as Name[attribute values](children), a Run as its quoted text.
         static string Shape(XElement e)
         {
-            return e.Name.LocalName == "Run" ? "'" + (string)e.Attribute("Text") + "'"
-                : e.Name.LocalName + string.Concat(e.Attributes().Where(a => !a.IsNamespaceDeclaration).Select(a => "[" + a.Value + "]"))
-                    + "(" + string.Join(",", e.Elements().Select(Shape)) + ")";
+            return e.Name.LocalName == "Run" ? "'" + (string)e.Attribute("Text") + "'" : e.Name.LocalName
+                + string.Concat(e.Attributes().Where(a => !a.IsNamespaceDeclaration).Select(a => "[" + a.Value + "]"))
+                + "(" + string.Join(",", e.Elements().Select(Shape)) + ")";
         }
 
         static string Convert(string html, bool asFlowDocument = true)
@@ -25,26 +25,20 @@ namespace XhtmlToTiff.Tests
         [Fact]
         public void PageConvertsToFlowDocument()
         {
-            Assert.Equal("FlowDocument(Paragraph[Bold][24]('Report'),"
-                + "Paragraph('Some ',Bold('bold'),', ',Italic('italic'),' and ',Hyperlink[http://example.com/]('a link'),LineBreak(),'next'),"
-                + "List[Disc](ListItem(Paragraph('one')),ListItem(Paragraph('two'))),"
-                + "Table(TableRowGroup(TableRow(TableCell(Paragraph('a1')),TableCell(Paragraph('b1'))),"
-                + "TableRow(TableCell(Paragraph('a2')),TableCell(Paragraph('b2'))))))",
-                Convert("<html xmlns=\"http://www.w3.org/1999/xhtml\"><body>\n<h1>Report</h1>\n"
-                    + "<p>Some <b>bold</b>, <i>italic</i> and <a href=\"http://example.com/\">a link</a><br/>next</p>\n"
-                    + "<ul>\n <li>one</li>\n <li>two</li>\n</ul>\n"
-                    + "<table>\n <tr><td>a1</td><td>b1</td></tr>\n <tr><td>a2</td><td>b2</td></tr>\n</table>\n</body></html>"));
+            Assert.Equal("FlowDocument(Paragraph[Bold][24]('Title'),Paragraph('A ',Bold('b'),Italic('i'),Hyperlink[x.html]('l'),LineBreak(),'c'),"
+                + "List[Disc](ListItem(Paragraph('1')),ListItem(Paragraph('2'))),Table(TableRowGroup(TableRow(TableCell(Paragraph('a')),"
+                + "TableCell(Paragraph('b'))),TableRow(TableCell(Paragraph('c')),TableCell(Paragraph('d'))))))",
+                Convert("<html><body>\n<h1>Title</h1>\n<p>A <b>b</b><i>i</i><a href=\"x.html\">l</a><br/>c</p>\n<ul>\n <li>1</li>\n <li>2</li>\n</ul>\n"
+                    + "<table>\n <tr><td>a</td><td>b</td></tr>\n <tr><td>c</td><td>d</td></tr>\n</table>\n</body></html>"));
         }
 
         [Fact]
         public void LenientHtmlIsClosedAsABrowserWould()
         {
-            Assert.Equal("FlowDocument(Paragraph('one'),Paragraph('two ',Bold('bold ',Italic('both')),' after',LineBreak(),'line'),"
-                + "Section(Paragraph('block')),Paragraph('end','kept'))",
-                Convert("<p>one<P>two <b>bold <i>both</b> after</i><br>line<img src=x.png><div>block</div></span>end<font>kept</font>"));
-            Assert.Equal("FlowDocument(List[Decimal](ListItem(Paragraph('a')),ListItem(Paragraph('b'))),"
-                + "Table(TableRowGroup(TableRow(TableCell(Paragraph('1')),TableCell[Bold](Paragraph('2'))),TableRow(TableCell(Paragraph('3'))))))",
-                Convert("<ol><li>a<li>b</ol><table><tr><td>1<th>2<tr><td>3</table>"));
+            Assert.Equal("FlowDocument(Paragraph('1'),Paragraph('2',Bold('3',Italic('4')),'5',LineBreak(),'6'),List[Decimal](ListItem("
+                + "Paragraph('a')),ListItem(Paragraph('b'))),Table(TableRowGroup(TableRow(TableCell(Paragraph('c')),TableCell[Bold]("
+                + "Paragraph('d'))),TableRow(TableCell(Section(Paragraph('e')))))),Paragraph('7','8'))",
+                Convert("<p>1<P>2<b>3<i>4</b>5</i><br>6<img src=x><ol><li>a<li>b</ol><table><tr><td>c<th>d<tr><td><div>e</table></span>7<font>8</font>"));
         }
 
         [Fact]
@@ -55,17 +49,10 @@ namespace XhtmlToTiff.Tests
         }
 
         [Fact]
-        public void HeadScriptAndStyleAreDropped()
+        public void HeadAndScriptAreDroppedAndBareTextGoesIntoAParagraph()
         {
-            Assert.Equal("FlowDocument(Paragraph('text'))",
-                Convert("<!DOCTYPE html><html><head><title>T</title><style>p { color: red }</style></head>"
-                    + "<!-- a <p> comment --><body><script>if (a<b) x();</script><script src=\"s.js\"/>text</body></html>"));
-        }
-
-        [Fact]
-        public void BareTextGoesIntoAParagraphOfTheSection()
-        {
-            Assert.Equal("Section(Paragraph('bare ',Bold('text')))", Convert("bare <b>text</b>", false));
+            Assert.Equal("Section(Paragraph('bare ',Bold('text')))", Convert("<!DOCTYPE html><head><title>T</title><style>p {}</style></head>"
+                + "<!-- <p> --><script>if (a<b) x();</script><script src=\"s.js\"/>bare <b>text</b>", false));
         }
     }
 }

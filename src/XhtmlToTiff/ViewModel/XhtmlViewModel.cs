@@ -256,6 +256,11 @@ namespace XhtmlToTiff.ViewModel
 			// calls must use one format string.
 			TiffContent = XpsJpegHelper.LoadImages(tiffFileLocationFormat);
 
+			if (IsNewXhtml)
+			{
+				_xhtmlRepository.AddXhtml(_xhtml);
+			}
+
 			OnPropertyChanged("DisplayName");
 		}
 
