@@ -26,7 +26,6 @@ namespace HTMLConverter
 
         internal HtmlTokenType TokenType { get; private set; }
 
-        // A name comes lower-cased, an atom without its quotes.
         internal string Value { get; private set; }
 
         internal void GetNextToken()
@@ -37,12 +36,9 @@ namespace HTMLConverter
             TokenType = EOF;
             foreach (HtmlTokenType tokenType in Enum.GetValues(typeof(HtmlTokenType)))
             {
-                if (match.Groups[tokenType.ToString()].Success)
-                {
-                    TokenType = tokenType;
-                    Value = match.Groups[tokenType.ToString()].Value;
-                }
+                TokenType = match.Groups[tokenType.ToString()].Success ? tokenType : TokenType;
             }
+            Value = match.Groups[TokenType.ToString()].Value;
             Value = TokenType == Name ? Value.ToLowerInvariant() : Value;
         }
 

@@ -30,7 +30,6 @@ namespace HTMLConverter
                 var top = open.Peek();
                 if (lexer.TokenType == Text)
                 {
-                    // White space folds as a browser shows it and starts no paragraph.
                     var text = Regex.Replace(lexer.Value, "[ \t\r\n\f]+", " ");
                     text = !Holds(top.Name.LocalName, "Run") || top.Name.LocalName == "Paragraph" && !top.HasElements ? text.TrimStart(' ') : text;
                     if (text.Length > 0)
@@ -51,7 +50,7 @@ namespace HTMLConverter
             var closing = lexer.TokenType == ClosingTagStart;
             lexer.GetNextToken();
             string tag = lexer.Value, attribute = null, href = null;
-            while (lexer.TokenType != TagEnd && lexer.TokenType != EmptyTagEnd && lexer.TokenType != EOF)
+            while (lexer.TokenType >= EqualSign && lexer.TokenType <= Atom)
             {
                 lexer.GetNextToken();
                 attribute = lexer.TokenType == Name ? lexer.Value : attribute;
@@ -62,7 +61,7 @@ namespace HTMLConverter
                 : Regex.Match(Tags, "\\|" + Regex.Escape(tag) + ":([^|]+)").Groups[1].Value;
             if (closing)
             {
-                // Closes what is open inside the element; a stray end tag is ignored.
+                // A stray end tag is ignored.
                 var element = open.FirstOrDefault(e => e.Annotation<string>() == tag);
                 while (element != null && open.Pop() != element) { }
             }
@@ -84,12 +83,11 @@ namespace HTMLConverter
             }
         }
 
-        // Ends the paragraph or inline elements that can't hold the element, as a browser ends an
-        // open p, and a list item or table part left open; else makes the parent it lacks.
+        // Ends what can't hold the element, as a browser ends an open p, or makes the parent it lacks.
         static XElement Add(Stack<XElement> open, XElement element)
         {
             var name = element.Name.LocalName;
-            for (var top = open.Peek().Name.LocalName; !Holds(top, name); top = open.Peek().Name.LocalName)
+            for (string top; !Holds(top = open.Peek().Name.LocalName, name); )
             {
                 if (Holds(top, "Run") || Parts.Contains(name) && open.Any(e => Holds(e.Name.LocalName, name)))
                 {

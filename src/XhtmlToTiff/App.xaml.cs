@@ -13,7 +13,6 @@ namespace XhtmlToTiff
     {
         protected override void OnStartup(StartupEventArgs e)
         {
-            base.OnStartup(e);
             var window = (Window)LoadComponent(new Uri("MainWindow.xaml", UriKind.Relative));
             window.DataContext = new XhtmlViewModel(new Xhtml(), new XhtmlRepository());
             window.Show();

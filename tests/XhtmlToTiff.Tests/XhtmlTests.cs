@@ -7,7 +7,7 @@ namespace XhtmlToTiff.Tests
     public class XhtmlTests
     {
         [Theory]
-        [InlineData("<!DOCTYPE html SYSTEM \"http://www.w3.org/TR/xhtml1/DTD/xhtml1-strict.dtd\"><html/>", true)]
+        [InlineData("<!DOCTYPE html SYSTEM \"http://x/x.dtd\"><html/>", true)]
         [InlineData("<html><p>unclosed</html>", false)]
         [InlineData("", false)]
         [InlineData(null, true)]

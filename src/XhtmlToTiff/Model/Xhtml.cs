@@ -38,10 +38,8 @@ namespace XhtmlToTiff.Model
 
             try
             {
-                using (var reader = XmlReader.Create(new StringReader(Content), new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore }))
-                {
-                    while (reader.Read()) { }
-                }
+                var reader = XmlReader.Create(new StringReader(Content), new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore });
+                while (reader.Read()) { }
                 return null;
             }
             catch (XmlException ex)

@@ -3,7 +3,7 @@ using System.ComponentModel;
 namespace XhtmlToTiff.ViewModel
 {
     /// <summary>
-    /// A view model with a display name that tells of its property changes.
+    /// A view model shown under a display name.
     /// </summary>
     public abstract class WorkspaceViewModel : INotifyPropertyChanged
     {

@@ -7,19 +7,16 @@ using System.Windows.Xps.Packaging;
 namespace SDKSample.XamlToXps
 {
     /// <summary>
-    /// Writes the pages of a xaml document to an xps file.
+    /// Writes the pages of a xaml file to the xps file of its name.
     /// </summary>
     public static class DocumentPaginatorWrapper
     {
-        /// <summary>
-        /// Writes the xaml file's pages to the .xps file of its name and returns their number.
-        /// </summary>
         public static int SaveAsXps(string xamlFileName)
         {
             object document;
             using (var stream = File.OpenRead(xamlFileName))
             {
-                document = XamlReader.Load(stream, new ParserContext { BaseUri = new Uri(Path.GetFullPath(xamlFileName)) });
+                document = XamlReader.Load(stream, new ParserContext { BaseUri = new Uri(xamlFileName) });
             }
 
             var paginator = ((IDocumentPaginatorSource)document).DocumentPaginator;

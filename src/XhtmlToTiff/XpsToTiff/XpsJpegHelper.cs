@@ -8,7 +8,7 @@ using System.Windows.Xps.Packaging;
 namespace XhtmlToTiff.XpsToTiff
 {
     /// <summary>
-    /// Saves xps pages as tiff images named prefix + page number + ".tiff", and loads them.
+    /// Saves xps pages as tiff images named by page number, and loads them back.
     /// </summary>
     public static class XpsJpegHelper
     {
@@ -24,10 +24,7 @@ namespace XhtmlToTiff.XpsToTiff
                     bitmap.Render(page.Visual);
                     var encoder = new TiffBitmapEncoder();
                     encoder.Frames.Add(BitmapFrame.Create(bitmap));
-                    using (var stream = File.Create(prefix + pageNumber + ".tiff"))
-                    {
-                        encoder.Save(stream);
-                    }
+                    using (var stream = File.Create(prefix + pageNumber + ".tiff")) { encoder.Save(stream); }
                 }
             }
         }
@@ -37,7 +34,6 @@ namespace XhtmlToTiff.XpsToTiff
             var images = new List<BitmapImage>();
             for (var pageNumber = 0; File.Exists(prefix + pageNumber + ".tiff"); pageNumber++)
             {
-                // Read whole, so that the file is not held open.
                 var image = new BitmapImage();
                 image.BeginInit();
                 image.CacheOption = BitmapCacheOption.OnLoad;
