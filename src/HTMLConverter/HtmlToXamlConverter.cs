@@ -61,7 +61,6 @@ namespace HTMLConverter
                 : Regex.Match(Tags, "\\|" + Regex.Escape(tag) + ":([^|]+)").Groups[1].Value;
             if (closing)
             {
-                // A stray end tag is ignored.
                 var element = open.FirstOrDefault(e => e.Annotation<string>() == tag);
                 while (element != null && open.Pop() != element) { }
             }

@@ -31,10 +31,7 @@ namespace XhtmlToTiff.Model
 
         string Validate()
         {
-            if (Content == null)
-            {
-                return null;
-            }
+            if (Content == null) { return null; }
 
             try
             {
