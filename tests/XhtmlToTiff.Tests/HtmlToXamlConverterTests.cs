@@ -37,7 +37,7 @@ namespace XhtmlToTiff.Tests
         [InlineData(true, "<p>1<P>2<b>3<i>4</b>5</i><br>6<img src=x><ol><li>a<li>b</ol></span>7",
             "FlowDocument(Paragraph('1'),Paragraph('2',Bold('3',Italic('4')),'5',LineBreak(),'6'),List[Decimal](ListItem(Paragraph('a')),"
             + "ListItem(Paragraph('b'))),Paragraph('7'))")]
-        [InlineData(false, "<!-- <p> --><script>if (a<b) x();</script><script src=\"s.js\"/>bare&nbsp;&lt;&#169;&#x263A; <b>text</b>",
+        [InlineData(false, "<head><title>T</title></head><!-- <p> --><script>if (a<b) x();</script><script src=\"s.js\"/>bare&nbsp;&lt;&#169;&#x263A; <b>text</b>",
             "Section(Paragraph('bare\u00a0<\u00a9\u263a ',Bold('text')))")]
         public void HtmlAsPeopleWriteItConverts(bool asFlowDocument, string html, string xaml)
         {
