@@ -29,6 +29,7 @@ namespace XhtmlToTiff.ViewModel
 		readonly XhtmlRepository _xhtmlRepository;
 		string _xamlContent;
 		IDocumentPaginatorSource _xpsContent;
+		XpsDocument _xpsDocument;
 		List<BitmapImage> _tiffContent;
 		string _workingFileLocation;
 		bool _isSelected;
@@ -181,7 +182,6 @@ namespace XhtmlToTiff.ViewModel
 			}
 
 			// create a working folder
-			XpsDocument xpsDocument;
 			try
 			{
 				// Each run gets a new folder named to the second, so earlier runs keep their
@@ -226,10 +226,11 @@ namespace XhtmlToTiff.ViewModel
 			int numberOfPages;
 			try
 			{
+				_xpsDocument?.Close();
 				// SaveAsXps is given only the xaml path; the xps is then opened at the same path
 				// with the extension changed, so both must keep the same stem.
 				numberOfPages = DocumentPaginatorWrapper.SaveAsXps(xamlFileLocation);
-				xpsDocument = new XpsDocument(xpsFileLocation, System.IO.FileAccess.Read);
+				_xpsDocument = new XpsDocument(xpsFileLocation, System.IO.FileAccess.Read);
 			}
 			catch (UnauthorizedAccessException)
 			{
@@ -242,7 +243,7 @@ namespace XhtmlToTiff.ViewModel
 				return;
 			}
 
-			XpsContent = xpsDocument.GetFixedDocumentSequence();
+			XpsContent = _xpsDocument.GetFixedDocumentSequence();
 
 			// save all pages in the xps document
 			var pageRange = new int[numberOfPages];
