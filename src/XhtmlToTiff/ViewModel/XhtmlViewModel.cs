@@ -200,7 +200,7 @@ namespace XhtmlToTiff.ViewModel
 			var tempName = Path.Combine(WorkingFileLocation, "x2t");
 			var xamlFileLocation = Path.ChangeExtension(tempName, "xaml");
 			var xpsFileLocation = Path.ChangeExtension(tempName, "xps");
-			var tiffFileLocationFormat = tempName + "_page_";
+			var tiffFileLocationPrefix = tempName + "_page_";
 
 			// Create xaml
 			try
@@ -252,10 +252,10 @@ namespace XhtmlToTiff.ViewModel
 				// page index start at zero.
 				pageRange[i] = i;
 			}
-			XpsJpegHelper.SaveXpsPageToTiff(xpsFileLocation, tiffFileLocationFormat, pageRange);
+			XpsJpegHelper.SaveXpsPageToTiff(xpsFileLocation, tiffFileLocationPrefix, pageRange);
 			// Images are read back by the same file name prefix they were saved under, so both
-			// calls must use one format string.
-			TiffContent = XpsJpegHelper.LoadImages(tiffFileLocationFormat);
+			// calls must use one prefix.
+			TiffContent = XpsJpegHelper.LoadImages(tiffFileLocationPrefix);
 
 			if (IsNewXhtml)
 			{
