@@ -230,7 +230,7 @@ namespace XhtmlToTiff.ViewModel
 				// SaveAsXps is given only the xaml path; the xps is then opened at the same path
 				// with the extension changed, so both must keep the same stem.
 				numberOfPages = DocumentPaginatorWrapper.SaveAsXps(xamlFileLocation);
-				_xpsDocument = new XpsDocument(xpsFileLocation, System.IO.FileAccess.Read);
+				_xpsDocument = new XpsDocument(xpsFileLocation, FileAccess.Read);
 			}
 			catch (UnauthorizedAccessException)
 			{
